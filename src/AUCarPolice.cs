@@ -103,10 +103,6 @@ public class AUCarPolice : MonoBehaviour
 		}
 		
 		Destroy(gameObject, _clearTime);
-		
-		// Also destroys the chased target, so a police crash removes whatever this car is chasing.
-		Destroy(target.gameObject);
-		
 	}
 	
 	private void DisableSelf ()

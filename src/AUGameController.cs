@@ -16,6 +16,8 @@ public class AUGameController : MonoBehaviour
 	
 	[SerializeField] private GameObject _prefabCarPolice;
 	
+	[SerializeField] private Transform _player;
+	
 	
 	#region Public API
 
@@ -52,7 +54,8 @@ public class AUGameController : MonoBehaviour
 		// empty array would throw here.
 		Transform point = _policePoints[Random.Range(0, _policePoints.Length)];
 	
-		Instantiate(_prefabCarPolice, point.position, point.rotation);
+		GameObject car = (GameObject)Instantiate(_prefabCarPolice, point.position, point.rotation);
+		car.GetComponent<AUCarPolice>().target = _player;
 	}
 	
 	#endregion
