@@ -26,14 +26,11 @@ public class UIScrollView : MonoBehaviour { }
 public class UIScrollBar : MonoBehaviour
 {
 	public Transform content;
-	float _value;
 
 	public float value
 	{
-		get => _value;
 		set
 		{
-			_value = value;
 			float first = content.children[0].localPosition.x, last = content.children.Last().localPosition.x;
 			content.localPosition = new Vector3(-Mathf.Lerp(first, last, value), 0, 0);
 		}
