@@ -53,10 +53,10 @@ public class AUMainUI : MonoBehaviour {
 
         AUSoundManager.PlayMain(0);
 
-        StartCoroutine(ISetScorllBarValue());
+        StartCoroutine(ISetScrollBarValue());
     }
 
-    IEnumerator ISetScorllBarValue()
+    IEnumerator ISetScrollBarValue()
     {
         // Waits one frame before moving the scroll bar.
         yield return null;
