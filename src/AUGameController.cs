@@ -46,7 +46,7 @@ public class AUGameController : MonoBehaviour
 	#endregion
 	
 	
-	#region Inner Mechanism
+	#region Internal Mechanism
 	
 	private void GeneratePoliceCar ()
 	{

@@ -14,7 +14,7 @@ public class AUInit : MonoBehaviour
 	#endregion
 
 
-	#region Internal Mech
+	#region Internal Mechanism
 
 	private void Awake ()
 	{
