@@ -1,6 +1,6 @@
 /// <summary>
 /// MonoSingleton.cs
-/// The same singleton as UnitySingleton, under the name that AUPlayUI uses.
+/// The same singleton as UnitySingleton.
 /// </summary>
 public class MonoSingleton<T> : UnitySingleton<T> where T : UnityEngine.MonoBehaviour
 {

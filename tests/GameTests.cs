@@ -1,5 +1,4 @@
-// The jobs of ../shared/jobs.md, played through the example's scenes with a player's commands, then the rules
-// that they rest on.
+// The game played through the example's scenes with a player's commands, then the rules its play rests on.
 using System;
 using System.IO;
 using System.Linq;
